@@ -5,7 +5,6 @@ using Torritix.SupportAssist.Client.Logger;
 using Torritix.SupportAssist.Client.ServiceRegistry;
 using Torritix.SupportAssist.Client.Utilities;
 using Torritix.SupportAssist.Client.Utilities.Contracts;
-using Torritix.SupportAssist.Client.Utilities.StateLogger;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
