@@ -262,7 +262,7 @@ namespace Torritix.SupportAssist.Client.Plugin.Wmi
                 QueryWQLQuery query = new QueryWQLQuery(CaseInformationWmiClassName);
                 using (ManagementObjectCollection moc = new ManagementObjectSearcher(Scope, query.QueryString).Get())
                 {
-                    if (moc?.Count > 0)
+                    if (moc.Cast<ManagementObject>().Any(x => Convert.ToString(x["CaseID"]).EqualsIgnoreCase(caseId)))
                     {
                         logger.Info("Updating existing Case Information.");
                         ManagementObject mo = moc.Cast<ManagementObject>().FirstOrDefault(x => Convert.ToString(x["InstanceID"]).EqualsIgnoreCase(instanceValue) && Convert.ToString(x["CaseID"]).EqualsIgnoreCase(caseId));
