@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+using System.Text.Json.Serialization;
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Interfaces;
+using Torritix.SupportAssist.Client.AgentContracts;
 
 namespace AgentHost
 {
@@ -14,11 +18,16 @@ namespace AgentHost
         private readonly Dictionary<Type, object> _plugins = new();
 
         /// <summary>
-        /// Loads a plug-in that publishes the given interface.
+        /// Creates an agent whose central data store and policy manager serve what the data file holds.
         /// </summary>
-        public void AddPlugin(Type publishedInterface, object plugin)
+        public static Agent Load(string dataFile)
         {
-            _plugins[publishedInterface] = plugin;
+            string data = File.ReadAllText(dataFile);
+            var options = new JsonSerializerOptions { Converters = { new JsonStringEnumConverter() } };
+            var agent = new Agent();
+            agent._plugins[typeof(ICentralDataStore)] = JsonSerializer.Deserialize<CentralDataStore>(data, options);
+            agent._plugins[typeof(IPolicyManager)] = JsonSerializer.Deserialize<PolicyManager>(data, options);
+            return agent;
         }
 
         /// <inheritdoc />

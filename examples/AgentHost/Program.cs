@@ -1,11 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Text.Json;
-using System.Text.Json.Serialization;
 using System.Threading.Tasks;
 using Torritix.Client.Framework.Common;
-using Torritix.SupportAssist.Client.AgentContracts;
 using Torritix.SupportAssist.Client.DomainModel;
 using Torritix.SupportAssist.Client.DomainModel.Registration.Args;
 using Torritix.SupportAssist.Client.Plugin.Wmi;
@@ -27,12 +24,7 @@ namespace AgentHost
                 return 1;
             }
 
-            string data = File.ReadAllText(args[0]);
-            var options = new JsonSerializerOptions { Converters = { new JsonStringEnumConverter() } };
-            var agent = new Agent();
-            agent.AddPlugin(typeof(ICentralDataStore), JsonSerializer.Deserialize<CentralDataStore>(data, options));
-            agent.AddPlugin(typeof(IPolicyManager), JsonSerializer.Deserialize<PolicyManager>(data, options));
-
+            var agent = Agent.Load(args[0]);
             var wmiManager = new WmiManager(agent);
             AgentPluginInfo info = wmiManager.GetAgentPluginInfo();
             Console.WriteLine($"{info.PluginName} {info.PluginVersion} {info.PluginGuid}: {info.PluginDescription}");

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Management;
-using System.Text.Json;
-using System.Text.Json.Serialization;
 using System.Threading.Tasks;
 using AgentHost;
 using Torritix.SupportAssist.Client.AgentContracts;
@@ -27,7 +25,7 @@ namespace Torritix.SupportAssist.Client.Plugin.Wmi.Tests
         private static readonly string[] Classes = { "DSA_SystemInformation", "DSA_RegistrationInformation", "DSA_CaseInformation", "DSA_AlertInformation", "DSA_InstallerInformation" };
 
         private readonly string _repository = Path.Combine(Path.GetTempPath(), "wmi-tests-" + Guid.NewGuid().ToString("N"));
-        private readonly Agent _agent = new();
+        private readonly Agent _agent = Agent.Load(Path.Combine(AppContext.BaseDirectory, "sample.json"));
         private readonly CentralDataStore _store;
         private readonly PolicyManager _policy;
         private readonly WmiManager _plugin;
@@ -35,12 +33,8 @@ namespace Torritix.SupportAssist.Client.Plugin.Wmi.Tests
         public WmiManagerTests()
         {
             Environment.SetEnvironmentVariable("WMI_REPOSITORY", _repository);
-            string data = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "sample.json"));
-            var options = new JsonSerializerOptions { Converters = { new JsonStringEnumConverter() } };
-            _store = JsonSerializer.Deserialize<CentralDataStore>(data, options);
-            _policy = JsonSerializer.Deserialize<PolicyManager>(data, options);
-            _agent.AddPlugin(typeof(ICentralDataStore), _store);
-            _agent.AddPlugin(typeof(IPolicyManager), _policy);
+            _store = (CentralDataStore)_agent.GetPlugin(typeof(ICentralDataStore));
+            _policy = (PolicyManager)_agent.GetPlugin(typeof(IPolicyManager));
             _plugin = new WmiManager(_agent);
         }
 
