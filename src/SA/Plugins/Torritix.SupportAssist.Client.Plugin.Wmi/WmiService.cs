@@ -194,7 +194,7 @@ namespace Torritix.SupportAssist.Client.Plugin.Wmi
                 var deviceWarrantyDetails = CentralDataStore.GetWarrantyAsync().GetAsyncResult();
                 int serviceTag = (int)deviceWarrantyDetails.Status;
                 DateTime expiryDate = deviceWarrantyDetails.ExpiryDate;
-                string entitlementExpiryDate = GetDtmfDate(expiryDate);
+                string entitlementExpiryDate = GetDmtfDate(expiryDate);
 
                 DeviceDetails deviceDetails = CentralDataStore.GetDeviceDetailsAsync().GetAsyncResult();
                 string instanceValue = deviceDetails.DeviceName;
@@ -569,15 +569,15 @@ namespace Torritix.SupportAssist.Client.Plugin.Wmi
 
             registrationMgmtObject.Put();
         }
-        private static string GetDtmfDate(DateTime expiryDate)
+        private static string GetDmtfDate(DateTime expiryDate)
         {
-            string dtmfDate = ManagementDateTimeConverter.ToDmtfDateTime(DateTime.Now);
+            string dmtfDate = ManagementDateTimeConverter.ToDmtfDateTime(DateTime.Now);
             if (expiryDate != DateTime.MinValue)
             {
-                dtmfDate = ManagementDateTimeConverter.ToDmtfDateTime(expiryDate);
+                dmtfDate = ManagementDateTimeConverter.ToDmtfDateTime(expiryDate);
             }
 
-            return dtmfDate;
+            return dmtfDate;
         }
 
         private static string GetDmtfDate(string createdOn)
