@@ -59,13 +59,13 @@ namespace Torritix.SupportAssist.Client.Plugin.Wmi
                 return ServiceProvider;
             }
 
-            var provider = new ServiceCollection();
-            provider.AddSingleton(agent);
-            provider.AddSingleton<IPluginResolver, PluginResolver>();
-            provider.AddSingleton<IDllImports, DllImports>();
-            provider.AddSingleton<IServiceWindowLauncher, ServiceWindowLauncher>();
-            provider.AddSingleton<IWmiService, WmiService>();
-            ServiceProvider = provider.BuildServiceProvider();
+            var services = new ServiceCollection();
+            services.AddSingleton(agent);
+            services.AddSingleton<IPluginResolver, PluginResolver>();
+            services.AddSingleton<IDllImports, DllImports>();
+            services.AddSingleton<IServiceWindowLauncher, ServiceWindowLauncher>();
+            services.AddSingleton<IWmiService, WmiService>();
+            ServiceProvider = services.BuildServiceProvider();
             #endregion
             return ServiceProvider;
         }

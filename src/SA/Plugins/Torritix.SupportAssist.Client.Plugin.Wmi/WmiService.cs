@@ -192,7 +192,7 @@ namespace Torritix.SupportAssist.Client.Plugin.Wmi
 
                 logger.Debug($"Fetching Device Warranty details.");
                 var deviceWarrantyDetails = CentralDataStore.GetWarrantyAsync().GetAsyncResult();
-                int serviceTag = (int)deviceWarrantyDetails.Status;
+                int entitlement = (int)deviceWarrantyDetails.Status;
                 DateTime expiryDate = deviceWarrantyDetails.ExpiryDate;
                 string entitlementExpiryDate = GetDmtfDate(expiryDate);
 
@@ -211,7 +211,7 @@ namespace Torritix.SupportAssist.Client.Plugin.Wmi
                         if (mo != null)
                         {
                             mo["IsConfigurationSet"] = isConfigured;
-                            mo["Entitlement"] = serviceTag;
+                            mo["Entitlement"] = entitlement;
                             mo["EntitlementExpiryDate"] = entitlementExpiryDate;
                             mo["Version"] = installDetails.Version;
                             mo.Put();
@@ -230,7 +230,7 @@ namespace Torritix.SupportAssist.Client.Plugin.Wmi
                         {
                             mo["Name"] = instanceValue;
                             mo["IsConfigurationSet"] = isConfigured;
-                            mo["Entitlement"] = serviceTag;
+                            mo["Entitlement"] = entitlement;
                             mo["EntitlementExpiryDate"] = entitlementExpiryDate;
                             mo["Version"] = installDetails.Version;
                             mo.Put();
@@ -323,13 +323,13 @@ namespace Torritix.SupportAssist.Client.Plugin.Wmi
             {
                 logger.Info("Logging Alert Information.");
 
-                IEnumerable<AlertDetails> caseAlerts = CentralDataStore.GetAlertDetailsAsync().GetAsyncResult();
+                IEnumerable<AlertDetails> alerts = CentralDataStore.GetAlertDetailsAsync().GetAsyncResult();
 
                 DeviceDetails deviceDetails = CentralDataStore.GetDeviceDetailsAsync().GetAsyncResult();
                 string instanceValue = deviceDetails.DeviceName;
                 ClearAlertInformation();
 
-                foreach (var item in caseAlerts)
+                foreach (var item in alerts)
                 {
                     logger.Debug($"Alert Trap Id : {item.Id} | Trap ID : {item.TrapId}");
 
@@ -346,7 +346,7 @@ namespace Torritix.SupportAssist.Client.Plugin.Wmi
                 logger.Debug("Attempting to update existing cases if any.");
 
                 //Distinguishing the relevant WMI cases to update
-                HashSet<string> caseIds = caseAlerts.GroupBy(x => x.CaseId).Select(x => x.Key).Where(x => !string.IsNullOrEmpty(x)).Distinct().ToHashSet();
+                HashSet<string> caseIds = alerts.GroupBy(x => x.CaseId).Select(x => x.Key).Where(x => !string.IsNullOrEmpty(x)).Distinct().ToHashSet();
 
                 foreach (var caseId in caseIds)
                 {
