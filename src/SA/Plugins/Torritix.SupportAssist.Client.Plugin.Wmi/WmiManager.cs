@@ -145,7 +145,7 @@ namespace Torritix.SupportAssist.Client.Plugin.Wmi
             if (!_wmiService.IsWmiInstalled())
             {
                 _logger.Info("WMI classes are not present for uninstallation.");
-                return await Task.FromResult(true);
+                return true;
             }
             if (!_wmiService.CompileMof(UninstallMofClassFileName))
             {

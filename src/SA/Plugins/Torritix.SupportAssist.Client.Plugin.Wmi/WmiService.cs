@@ -74,7 +74,7 @@ namespace Torritix.SupportAssist.Client.Plugin.Wmi
             {
                 string saNamespace = "supportassist";
                 IEnumerable<ManagementObject> namespaces = new ManagementClass(new ManagementScope(@"\\.\root"), new ManagementPath("__NAMESPACE"), null).GetInstances().OfType<ManagementObject>();
-                bool isWmiInstalled = namespaces.Any() && namespaces.Any(ns => ns["Name"].ToString().Equals(saNamespace, StringComparison.OrdinalIgnoreCase));
+                bool isWmiInstalled = namespaces.Any(ns => ns["Name"].ToString().Equals(saNamespace, StringComparison.OrdinalIgnoreCase));
                 logger.Debug($"Is SA WMI Installed : {isWmiInstalled}.");
                 return isWmiInstalled;
             }
@@ -97,7 +97,7 @@ namespace Torritix.SupportAssist.Client.Plugin.Wmi
                 using (ManagementObjectCollection outputCollection = new ManagementObjectSearcher("SELECT SystemSKUNumber FROM Win32_ComputerSystem").Get())
                 {
                     if(outputCollection.Count>0)
-                        output = Convert.ToString(outputCollection?.Cast<ManagementBaseObject>().First()["SystemSKUNumber"]);
+                        output = Convert.ToString(outputCollection.Cast<ManagementBaseObject>().First()["SystemSKUNumber"]);
                 }
             }
             catch (Exception ex)
@@ -149,7 +149,7 @@ namespace Torritix.SupportAssist.Client.Plugin.Wmi
                     if (moc?.Count > 0)
                     {
                         logger.Info("Existing registration entry found.");
-                        ManagementObject mo = moc.Cast<ManagementObject>().FirstOrDefault(x => String.Equals(Convert.ToString(x[@"InstanceID"]), instanceValue, StringComparison.OrdinalIgnoreCase));
+                        ManagementObject mo = moc.Cast<ManagementObject>().FirstOrDefault(x => String.Equals(Convert.ToString(x["InstanceID"]), instanceValue, StringComparison.OrdinalIgnoreCase));
                         if (mo != null)
                         {
                             UpdateRegistrationStatus(isRegistrationDone, response.ModifiedDate, errorCode, mo);
@@ -166,7 +166,7 @@ namespace Torritix.SupportAssist.Client.Plugin.Wmi
                         ManagementObject mo = managementClass.CreateInstance();
                         if(mo != null)
                         {
-                            mo[@"InstanceID"] = instanceValue;
+                            mo["InstanceID"] = instanceValue;
                             UpdateRegistrationStatus(isRegistrationDone, response.ModifiedDate, errorCode, mo);
                         }
                     }
@@ -192,7 +192,7 @@ namespace Torritix.SupportAssist.Client.Plugin.Wmi
 
                 logger.Debug($"Fetching Device Warranty details.");
                 var deviceWarrantyDetails = CentralDataStore.GetWarrantyAsync().GetAsyncResult();
-                int entitlement = (int)deviceWarrantyDetails.Status;
+                int entitlement = deviceWarrantyDetails.Status;
                 DateTime expiryDate = deviceWarrantyDetails.ExpiryDate;
                 string entitlementExpiryDate = GetDmtfDate(expiryDate);
 
@@ -292,7 +292,7 @@ namespace Torritix.SupportAssist.Client.Plugin.Wmi
                         logger.Info($"Creating new Case Details. Case Id :{caseId}");
                         ManagementClass managementClass = new ManagementClass(Scope, CaseInformationWmiClassName, null);
                         ManagementObject mo = managementClass.CreateInstance();
-                        mo[@"InstanceID"] = instanceValue;
+                        mo["InstanceID"] = instanceValue;
                         mo["CaseID"] = caseDetails.CaseId;
                         mo["Description"] = caseDetails.Title;
                         mo["Type"] = GetCaseServiceRequestType(caseDetails.ServiceRequestType);
@@ -335,7 +335,7 @@ namespace Torritix.SupportAssist.Client.Plugin.Wmi
 
                     ManagementClass managementClass = new ManagementClass(Scope, AlertInfoWmiClassName, null);
                     ManagementObject mo = managementClass.CreateInstance();
-                    mo[@"InstanceID"] = instanceValue;
+                    mo["InstanceID"] = instanceValue;
                     mo["TrapID"] = item.TrapId;
                     mo["EventID"] = item.EventId;
                     mo["AlertDescription"] = item.AlertMessage;
@@ -346,7 +346,7 @@ namespace Torritix.SupportAssist.Client.Plugin.Wmi
                 logger.Debug("Attempting to update existing cases if any.");
 
                 //Distinguishing the relevant WMI cases to update
-                HashSet<string> caseIds = alerts.GroupBy(x => x.CaseId).Select(x => x.Key).Where(x => !string.IsNullOrEmpty(x)).Distinct().ToHashSet();
+                HashSet<string> caseIds = alerts.Select(x => x.CaseId).Where(x => !string.IsNullOrEmpty(x)).ToHashSet();
 
                 foreach (var caseId in caseIds)
                 {
